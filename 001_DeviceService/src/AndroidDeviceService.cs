@@ -93,7 +93,7 @@ namespace DeviceService
         {
             if (disposing)
             {
-                this.tn();
+                this.StopThreads();
             }
         }
         /// <summary>

@@ -29,7 +29,7 @@ namespace DeviceService
         private static BlockingCollection<string[]> m_changes = new BlockingCollection<string[]>();
 
         /// <summary>
-        ///     Set by tn() to end both threads
+        ///     Set by StopThreads() to end both threads
         /// </summary>
         internal static volatile bool m_stop;
 

@@ -9,7 +9,7 @@ namespace WebLogWrapper {
             m_pWebLog = Module1.CreateExportObj();
             m_messageQueue = Queue.Synchronized(new Queue());
             m_userGUID = Module1.GetUserGuid();
-            m_useID = Module1.GetUserID();
+            m_userID = Module1.GetUserID();
         }
 
         private unsafe void MessageLoop() {
@@ -21,7 +21,7 @@ namespace WebLogWrapper {
                 }
 
                 WebLogInfo info = (WebLogInfo)m_messageQueue.Dequeue();
-                object[] values = { info.OP_ID, info.Product_ID, info.Language_ID, info.Site_ID, info.Version, info.Activity_ID, info.Version_ID, info.Reg_Email, info.Param, m_userGUID, m_useID };
+                object[] values = { info.OP_ID, info.Product_ID, info.Language_ID, info.Site_ID, info.Version, info.Activity_ID, info.Version_ID, info.Reg_Email, info.Param, m_userGUID, m_userID };
                 Module1.SendLog(m_pWebLog, string.Join("&", names.Select((name, i) => name + "=" + Uri.EscapeDataString(Convert.ToString(values[i])))));
             }
         }

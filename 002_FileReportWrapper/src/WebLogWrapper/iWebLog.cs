@@ -126,7 +126,7 @@ namespace WebLogWrapper {
 
         private string m_userGUID;
 
-        private string m_useID;
+        private string m_userID;
 
         private static CWebLogWrapper m_instance = null;
 
@@ -160,7 +160,7 @@ namespace WebLogWrapper {
         }
 
         public string GetUserID() {
-            return m_useID;
+            return m_userID;
         }
 
         public WebLogInfo GetWebLogInfo() {

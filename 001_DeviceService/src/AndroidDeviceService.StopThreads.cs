@@ -8,7 +8,7 @@ namespace DeviceService
         /// <summary>
         ///     Ends the two threads that Init started and waits for them
         /// </summary>
-        private void tn()
+        private void StopThreads()
         {
             ListenDeviceThread.m_stop = true;
             m_listenDeviceThread?.Join();
