@@ -63,12 +63,10 @@ namespace DeviceService
             AndroidDeviceServiceWrapper.AnInstallDriver();
             AndroidDeviceServiceWrapper.AnStartAdbServer(0);
 
-            Thread getDeviceThread = new Thread(ListenDeviceThread.ThreadProc);
-            m_getDeviceThread = getDeviceThread;
+            m_getDeviceThread = new Thread(ListenDeviceThread.ThreadProc);
             m_getDeviceThread.Start();
 
-            Thread listenDeviceThread = new Thread(ListenDeviceThread.ListenThread);
-            m_listenDeviceThread = listenDeviceThread;
+            m_listenDeviceThread = new Thread(ListenDeviceThread.ListenThread);
             m_listenDeviceThread.Start();
 
             return 0;

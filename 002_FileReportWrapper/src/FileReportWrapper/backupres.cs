@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace FileReportWrapper {
     public class FileReportWrapper {
@@ -22,7 +21,7 @@ namespace FileReportWrapper {
             return m_pID;
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        protected virtual void Dispose(bool disposing) {
         }
 
         public void Dispose() {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -139,7 +138,7 @@ namespace WebLogWrapper {
                     m_instance = new CWebLogWrapper();
                 }
 
-                m_instance.m_messageLoopTask = Task.Factory.StartNew(new Action(m_instance.MessageLoop));
+                m_instance.m_messageLoopTask = Task.Factory.StartNew(m_instance.MessageLoop);
             }
 
             _mut.ReleaseMutex();
@@ -168,17 +167,15 @@ namespace WebLogWrapper {
         }
 
         private unsafe void Destroy() {
-            IWebLog* point = m_pWebLog;
-            if (point != null) {
-                Module1.DestroyExportObj(point);
+            if (m_pWebLog != null) {
+                Module1.DestroyExportObj(m_pWebLog);
             }
         }
 
-        protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+        protected virtual unsafe void Dispose(bool disposing) {
             if (disposing) {
-                IWebLog* point = m_pWebLog;
-                if (point != null) {
-                    Module1.DestroyExportObj(point);
+                if (m_pWebLog != null) {
+                    Module1.DestroyExportObj(m_pWebLog);
                     m_pWebLog = null;
                 }
             }
